@@ -12,6 +12,12 @@ namespace Valrabex.EventsClient
         static string serviceURI = string.Empty;
         static string apiKey = string.Empty;
 
+        public static void Init(string serviceURI, string apiKey)
+        {
+            Event.serviceURI = serviceURI;
+            Event.apiKey = apiKey;
+        }
+
         private static HttpClient GetClient()
         {
             HttpClient client = new HttpClient()
