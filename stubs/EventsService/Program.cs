@@ -20,9 +20,19 @@ while (true)
 {
     HttpListenerContext context = listener.GetContext();
     string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-    var request = JsonConvert.DeserializeObject<ApiRequest>(body);
+    ApiRequest request = null;
+    bool accepted = false;
+    try
+    {
+        request = JsonConvert.DeserializeObject<ApiRequest>(body);
+        accepted = request != null && request.ApiKey == key && Crypt.ApiCheckHash(request);
+    }
+    catch (Exception)
+    {
+        // A body that is not a signed ApiRequest is refused like any other request.
+    }
 
-    if (request != null && request.ApiKey == key && Crypt.ApiCheckHash(request))
+    if (accepted)
     {
         Console.WriteLine($"Accepted {request.Method}: {request.Data}");
         context.Response.StatusCode = 200;
