@@ -118,10 +118,10 @@ namespace Valrabex.EventsClient
                 // UTF-8 makes non-ASCII text hash to the same bytes on both ends.
                 byte[] message = new UTF8Encoding().GetBytes(text);
 
-                SHA256Managed hashString = new SHA256Managed();
+                SHA256Managed sha256 = new SHA256Managed();
                 string hex = "";
 
-                byte[] hashValue = hashString.ComputeHash(message);
+                byte[] hashValue = sha256.ComputeHash(message);
 
                 foreach (byte x in hashValue)
                 {
@@ -143,10 +143,10 @@ namespace Valrabex.EventsClient
             {
                 byte[] message = new UTF8Encoding().GetBytes(text);
 
-                SHA512Managed hashString = new SHA512Managed();
+                SHA512Managed sha512 = new SHA512Managed();
                 string hex = "";
 
-                byte[] hashValue = hashString.ComputeHash(message);
+                byte[] hashValue = sha512.ComputeHash(message);
 
                 foreach (byte x in hashValue)
                 {
