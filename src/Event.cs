@@ -20,7 +20,7 @@ namespace Valrabex.EventsClient
 
         private static HttpClient GetClient()
         {
-            HttpClient client = new HttpClient()
+            return new HttpClient()
             {
                 DefaultRequestHeaders =
                 {
@@ -28,8 +28,6 @@ namespace Valrabex.EventsClient
                 },
                 Timeout = TimeSpan.FromSeconds(120)
             };
-
-            return client;
         }
 
         /// <summary>
